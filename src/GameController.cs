@@ -7,15 +7,15 @@ using UnityEngine;
 using GameSeed;
 using GameSeed.Communication.Common;
 using GameSeed.Component;
-using MIREZA.Business.Core.Helper;
-using MIREZA.Business.Player;
-using MIREZA.Data;
-using MIREZA.Data.Msg;
-using MIREZA.Data.PC;
-using MIREZA.Data.Base;
-using MIREZA.Data.Main;
-using MIREZA.Data.Friend;
-using MIREZA.Data.Store;
+using ZGC.Business.Core.Helper;
+using ZGC.Business.Player;
+using ZGC.Data;
+using ZGC.Data.Msg;
+using ZGC.Data.PC;
+using ZGC.Data.Base;
+using ZGC.Data.Main;
+using ZGC.Data.Friend;
+using ZGC.Data.Store;
 
 #region Controller
 public class GameController : MonoBehaviour
@@ -327,6 +327,7 @@ public class GameController : MonoBehaviour
     {
         UpdatingPlayerInfo = true;
         GameData.DPlayer = ZGCJSONConverter.Instance.ConvertTo<DPlayer>(command.Data);
+        GameSetting.LoadUserSetting(GameData.DPlayer.ID);
         AmountHelper.Receive(GameData.DPlayer);
         UpdatingPlayerInfo = false;
     }

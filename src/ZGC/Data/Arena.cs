@@ -1,0 +1,8 @@
+namespace ZGC.Data.Arena
+{
+    public class DArenaMatch { }
+
+    public class DArenaBattleResult { }
+
+    public class DArenaSetting { }
+}

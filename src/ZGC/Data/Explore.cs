@@ -1,0 +1,4 @@
+namespace ZGC.Data.Explore
+{
+    public class DExploreBattleResult { }
+}

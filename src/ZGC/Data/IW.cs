@@ -1,0 +1,4 @@
+namespace ZGC.Data.IW
+{
+    public class DBossPlayResult { }
+}
