@@ -42,7 +42,7 @@ public class GameServer
                 new Thread(() => Read(client)) { IsBackground = true }.Start();
             }
         }
-        catch (SocketException) { } // stopped
+        catch (Exception e) when (e is SocketException || e is InvalidOperationException) { } // stopped
     }
 
     void Read(TcpClient client)
