@@ -41,7 +41,7 @@ for (string line; (line = Console.ReadLine()) != null;)
     }
     catch (Exception e)
     {
-        Console.WriteLine("error: " + (e.InnerException ?? e).Message);
+        Console.WriteLine("error: " + e.GetBaseException().Message);
     }
     Status();
     if (EngineLoop.Quitted)
