@@ -51,7 +51,7 @@ public class GameController : MonoBehaviour
         this.Send("GoToView", GSSendType.AtOnce, "StartView");
     }
 
-    void FixedUpdate()
+    void Update()
     {
         #region Event
 
@@ -302,6 +302,7 @@ public class GameController : MonoBehaviour
 
     void M_I(SocketCommand command)
     {
+        ClearLock();
         GameMsgMgt.Instance.MsgStringInfo("您的账号在别处登录");
         GameService.Instance.CloseGame();
         this.Send("GoToView", GSSendType.AtOnce, "StartView");

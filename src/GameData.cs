@@ -614,6 +614,7 @@ public static class GameData
         DChallengeBattleResult = null;
         DArenaBattleResult = null;
         DBossPlayResult = null;
+        DExploreBattleResult = null;
 
         // This clears in place because the list has no setter.
         DReceiveMessageList.Clear();

@@ -98,9 +98,9 @@ public class JobTests : GameTest
     }
 
     [Theory]
-    [InlineData("M_I", true)]
-    [InlineData("M_M", false)]
-    public void KickedAndMaintenance_CloseGameAndGoToStart(string command, bool stillLocked)
+    [InlineData("M_I")]
+    [InlineData("M_M")]
+    public void KickedAndMaintenance_CloseGameAndGoToStart(string command)
     {
         Send("GoToView", "MainView");
         Controller.Lock("B_S");
@@ -108,7 +108,7 @@ public class JobTests : GameTest
         Until(() => Views.Contains("StartView"));
         Assert.Equal(ClientState.None, State);
         Assert.Contains("Popup", Views);
-        Assert.Equal(stillLocked, Controller.Locking);
+        Assert.False(Controller.Locking);
     }
 
     [Fact]
