@@ -32,7 +32,7 @@ public class GameController : MonoBehaviour
     {
         Controller = this;
 
-        Screen.sleepTimeout = (int)SleepTimeout.NeverSleep;//设置屏幕常亮
+        Screen.sleepTimeout = SleepTimeout.NeverSleep;//设置屏幕常亮
         Application.targetFrameRate = 0;//设置帧频为默认
         this.GetOrAddC<GameCMDListener>();
 
