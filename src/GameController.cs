@@ -778,7 +778,7 @@ public class GameController : MonoBehaviour
     {
         string key = string.Format("{0}-{1}-{2}-{3}", key1, key2, key3, key4);
 
-        List<STutorial> TutorialPacks = GameSetting.GetTutorialSettingByKey3(key1, key2, key3,key4);
+        List<STutorial> TutorialPacks = GameSetting.GetTutorialSettingByKeys(key1, key2, key3,key4);
         if (TutorialPacks.Count == 0) { return false; }
 
         this.GetCrtr("Tutorial").Add("Data", new Queue<STutorial>(TutorialPacks), "Key", key);

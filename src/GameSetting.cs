@@ -25,7 +25,7 @@ public static class GameSetting
         File.WriteAllText(UserSettingPath(playerId), ZGCJSONConverter.Instance.ConvertFrom(UserSetting));
     }
 
-    public static List<STutorial> GetTutorialSettingByKey3(string key1, string key2, string key3, string key4)
+    public static List<STutorial> GetTutorialSettingByKeys(string key1, string key2, string key3, string key4)
     {
         if (_Tutorials == null) { _Tutorials = BaseDataHelper.LoadResource<List<STutorial>>("Tutorial"); }
         return _Tutorials.FindAll(t => t.Key1 == key1 && t.Key2 == key2 && t.Key3 == key3 && t.Key4 == key4);

@@ -298,7 +298,7 @@ public class JobTests : GameTest
         Assert.False(GameController.Tutorialing);
         Assert.True(Controller.Tutorial("Main", "Level"));
         Assert.True(GameController.Tutorialing);
-        Assert.Equal(2, GameSetting.GetTutorialSettingByKey3("Main", "Level", "", "").Count);
+        Assert.Equal(2, GameSetting.GetTutorialSettingByKeys("Main", "Level", "", "").Count);
         Controller.TutorialNext();
     }
 
