@@ -6,7 +6,7 @@ using ZGC.Data.Msg;
 /// </summary>
 public class ChatItem_MB : MonoBehaviour
 {
-    public static string ConvertMsgText2(DReceiveMessage message)
+    public static string ConvertMsgText(DReceiveMessage message)
     {
         return message.Sender + "：" + message.Message;
     }

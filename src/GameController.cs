@@ -252,9 +252,9 @@ public class GameController : MonoBehaviour
         }
         else
         {
-            GamePRFCreator ori = this.GetCrtr(key);
-            ori.Add();
-            _SubCreators.Add(key, ori);
+            GamePRFCreator creator = this.GetCrtr(key);
+            creator.Add();
+            _SubCreators.Add(key, creator);
         }
     }
 
@@ -473,7 +473,7 @@ public class GameController : MonoBehaviour
         switch (dReceiveMessage.Channel)
         {
             case "System":
-                this.Send("MarqueeInsert", GSSendType.AtOnce, ChatItem_MB.ConvertMsgText2(dReceiveMessage));
+                this.Send("MarqueeInsert", GSSendType.AtOnce, ChatItem_MB.ConvertMsgText(dReceiveMessage));
                 break;
             default:
                 GameData.DReceiveMessageList.Add(dReceiveMessage);
@@ -508,8 +508,8 @@ public class GameController : MonoBehaviour
 
     void T_OSI(SocketCommand command)
     {
-        List<DTradeSellInfo> dTradeSellInfoLit = ZGCJSONConverter.Instance.ConvertTo<List<DTradeSellInfo>>(command.Data);
-        foreach (DTradeSellInfo dTradeSellInfo in dTradeSellInfoLit)
+        List<DTradeSellInfo> dTradeSellInfoList = ZGCJSONConverter.Instance.ConvertTo<List<DTradeSellInfo>>(command.Data);
+        foreach (DTradeSellInfo dTradeSellInfo in dTradeSellInfoList)
         {
             SendTradeSIMessage(dTradeSellInfo);
         }
